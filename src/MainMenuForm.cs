@@ -1394,9 +1394,9 @@ namespace EvveRel
 
         public void Undo()
         {
-            lock (ManiWordleScreen.NewWorkingWordsLock)
+            lock (ManiWordleScreen.WorkingWordsLock)
             {
-                lock (ManiWordleScreen.WorkingWordsLock)
+                lock (ManiWordleScreen.NewWorkingWordsLock)
                 {
                     lock (ManiWordleScreen.WordUpdateLock)
                     {
@@ -1468,9 +1468,9 @@ namespace EvveRel
         }
         public void Redo()
         {
-            lock (ManiWordleScreen.NewWorkingWordsLock)
+            lock (ManiWordleScreen.WorkingWordsLock)
             {
-                lock (ManiWordleScreen.WorkingWordsLock)
+                lock (ManiWordleScreen.NewWorkingWordsLock)
                 {
                     lock (ManiWordleScreen.WordUpdateLock)
                     {

@@ -96,10 +96,9 @@ namespace EvveRel
         Vector2 mouseTrialPositionScreen;
 
         /// <summary>
-        /// Lock order used throughout is BuildLock, then WordUpdateLock, then NewWorkingWordsLock,
-        /// then WorkingWordsLock. The exception is PlacerArbitor and HandleReleaseDragging, which
-        /// take WorkingWordsLock before NewWorkingWordsLock. Keep any new code to one of these
-        /// orders.
+        /// WorkingWordsLock is always taken before NewWorkingWordsLock, as PlacerArbitor takes them
+        /// on its own thread; the other order deadlocks with a placement that is starting. Keep any
+        /// new code to this order.
         /// </summary>
         public static object WorkingWordsLock;
         /// <summary>
@@ -194,9 +193,9 @@ namespace EvveRel
             {
                 lock (ManiWordleScreen.WordUpdateLock)
                 {
-                    lock (ManiWordleScreen.NewWorkingWordsLock)
+                    lock (ManiWordleScreen.WorkingWordsLock)
                     {
-                        lock (ManiWordleScreen.WorkingWordsLock)
+                        lock (ManiWordleScreen.NewWorkingWordsLock)
                         {
                             SM.MainForm.Cursor = Cursors.WaitCursor;
 

@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -73,6 +74,27 @@ namespace EvveRel.Tests
             while (Enabled("redoToolStripMenuItem"))
                 program.ClickAndSettle("redoToolStripMenuItem");
             Assert.Equal(new[] { "cloud" }, program.WordTexts());
+        }
+    
+        [Fact]
+        public void UndoAndRedoWaitForAPlacementThatIsStarting()
+        {
+            program.Reset();
+            SetMaximumWords("2");
+            foreach (string item in new[] { "undoToolStripMenuItem", "redoToolStripMenuItem" })
+            {
+                // A placement holds WorkingWordsLock on the placer thread and takes
+                // NewWorkingWordsLock inside it as it starts.
+                lock (ManiWordleScreen.WorkingWordsLock)
+                {
+                    program.Click(item);
+                    Thread.Sleep(500);
+                    Assert.True(Monitor.TryEnter(ManiWordleScreen.NewWorkingWordsLock, 5000), item + " would deadlock");
+                    Monitor.Exit(ManiWordleScreen.NewWorkingWordsLock);
+                }
+                program.Settle();
+            }
+            Assert.Equal(new[] { "cloud", "river" }, program.WordTexts());
         }
     }
 }

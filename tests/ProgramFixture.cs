@@ -102,6 +102,7 @@ namespace EvveRel.Tests
 
         public void WaitFrames(int frames)
         {
+            WaitUntil(() => Form.SM.GameTimeDraw != null);
             TimeSpan start = Form.SM.GameTimeDraw.TotalGameTime;
             WaitUntil(() => Form.SM.GameTimeDraw.TotalGameTime.TotalSeconds - start.TotalSeconds > frames / 60.0);
         }
@@ -126,7 +127,7 @@ namespace EvveRel.Tests
         {
             dialog.Invoke((Action)(() =>
             {
-                TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
+                TextBox[] boxes = dialog.Controls.OfType<TextBox>().OrderBy(b => b.TabIndex).ToArray();
                 for (int i = 0; i < texts.Length; i++)
                     boxes[i].Text = texts[i];
                 Button ok = dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "OK") ?? (Button)dialog.AcceptButton;
@@ -195,7 +196,7 @@ namespace EvveRel.Tests
 
         public ManiWordleWord Word(string text) => Screen.Words.Single(w => w.TextRO == text);
 
-        public string[] WordTexts() => OnUi(() => Screen.Words.Select(w => w.TextRO).OrderBy(t => t).ToArray());
+        public string[] WordTexts() => OnUi(() => Screen.Words.Select(w => w.TextRO).OrderBy(t => t, System.StringComparer.Ordinal).ToArray());
 
         /// <summary>
         /// The point on screen of an inked pixel of the word near its centre.
