@@ -121,9 +121,17 @@ namespace EvveRel.Tests
 
             program.Click("openToolStripMenuItem");
             ProgramFixture.AnswerFileDialog(path);
-            Form message = ProgramFixture.Dialog("Load Failed!");
-            ProgramFixture.Answer(message);
+            ProgramFixture.Answer(ProgramFixture.Dialog("Load Failed!"));
+            Assert.Equal(new[] { "cloud", "mountain", "river", "sun" }, program.WordTexts());
 
+            // A compressed file with another header is refused before anything is read.
+            path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mw2");
+            using (var writer = new BinaryWriter(new GZipStream(File.Create(path), CompressionMode.Compress)))
+                writer.Write("Other.0");
+            program.Click("openToolStripMenuItem");
+            ProgramFixture.AnswerFileDialog(path);
+            ProgramFixture.Answer(ProgramFixture.Dialog<Form>(f => f.GetType().Name == "MessageBoxForm"));
+            program.Settle();
             Assert.Equal(new[] { "cloud", "mountain", "river", "sun" }, program.WordTexts());
         }
 

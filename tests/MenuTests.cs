@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework;
+using Color = Microsoft.Xna.Framework.Color;
+using Point = System.Drawing.Point;
 using Xunit;
 
 namespace EvveRel.Tests
@@ -122,6 +125,21 @@ namespace EvveRel.Tests
             Assert.Equal(ocean.ColorPool.Take(4), program.Settings.SelectedPalette.ColorPool);
             Assert.Equal(ocean.BackGroundColor, program.Settings.SelectedPalette.BackGroundColor);
             Assert.All(program.Screen.Words, w => Assert.Contains(w.ColorRO, ocean.ColorPool.Take(4)));
+
+            // A click on a swatch changes that colour of the custom palette.
+            program.Click("choosePaletteToolStripMenuItem");
+            PaletteForm dialog = ProgramFixture.Dialog<PaletteForm>();
+            Point swatch = program.OnUi(() =>
+            {
+                Control first = ((TableLayoutPanel)ProgramFixture.Field(dialog, "wordColorsTable")).Controls[0];
+                return first.PointToScreen(new Point(first.Width / 2, first.Height / 2));
+            });
+            ProgramFixture.Xdo($"mousemove {swatch.X} {swatch.Y} click 1");
+            var chosen = ProgramFixture.AnswerColorDialog("31");
+            program.OnUi(() => ((Button)ProgramFixture.Field(dialog, "ApplyButton")).PerformClick());
+            ProgramFixture.Close(dialog);
+            program.Settle();
+            Assert.Equal(new[] { chosen }.Concat(ocean.ColorPool.Skip(1).Take(3)), program.Settings.SelectedPalette.ColorPool);
         }
 
         [Fact]

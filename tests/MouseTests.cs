@@ -137,26 +137,11 @@ namespace EvveRel.Tests
             program.Settle();
         }
 
-        /// <summary>
-        /// Types the red into the colour dialog, as a user does, and returns the colour shown.
-        /// </summary>
-        static Microsoft.Xna.Framework.Color AnswerColorDialog(string red)
-        {
-            Form dialog = ProgramFixture.Dialog("Color");
-            TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
-            dialog.Invoke((Action)(() => { boxes[3].Focus(); boxes[3].SelectAll(); }));
-            ProgramFixture.Xdo($"type {red}");
-            ProgramFixture.Xdo("key Return");
-            int[] rgb = (int[])dialog.Invoke((Func<int[]>)(() => boxes.Skip(3).Select(b => int.Parse(b.Text)).ToArray()));
-            ProgramFixture.Answer(dialog);
-            return new Microsoft.Xna.Framework.Color(rgb[0], rgb[1], rgb[2]);
-        }
-
         [Fact]
         public void RightClickOnTheBackgroundChangesTheBackgroundColour()
         {
             RightClick(program.OnScreen(5, 5), "backgroundContextMenuStrip", "chengeBackgroundColorToolStripMenuItem");
-            var chosen = AnswerColorDialog("17");
+            var chosen = ProgramFixture.AnswerColorDialog("17");
             program.Settle();
 
             Assert.Equal(17, chosen.R);
@@ -195,7 +180,7 @@ namespace EvveRel.Tests
             Assert.False(program.Word("river").Pinned);
 
             RightClick(River(), "wordContextMenuStrip", "changeColorToolStripMenuItem");
-            var chosen = AnswerColorDialog("23");
+            var chosen = ProgramFixture.AnswerColorDialog("23");
             program.Settle();
             Assert.Equal(chosen, program.Word("river").ColorRO);
 

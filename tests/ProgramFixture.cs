@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -46,9 +47,29 @@ namespace EvveRel.Tests
         public UserSettings Settings => UserSettings.RequestUserSettingsObject();
         public bool ProgramRunning => programThread.IsAlive;
 
-        public T OnUi<T>(Func<T> function) => (T)Form.Invoke(function);
+        /// <summary>
+        /// Runs the function on the program's UI thread; a program that does not answer fails
+        /// the test rather than hanging it.
+        /// </summary>
+        public T OnUi<T>(Func<T> function)
+        {
+            if (!Form.InvokeRequired)
+                return function();
+            T result = default(T);
+            Exception failure = null;
+            IAsyncResult done = Form.BeginInvoke((Action)(() =>
+            {
+                try { result = function(); }
+                catch (Exception e) { failure = e; }
+            }));
+            if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)))
+                throw new TimeoutException("The program does not answer.");
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            return result;
+        }
 
-        public void OnUi(Action action) => Form.Invoke(action);
+        public void OnUi(Action action) => OnUi<object>(() => { action(); return null; });
 
         public static object Field(object owner, string name) =>
             owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
@@ -170,6 +191,21 @@ namespace EvveRel.Tests
                 ((Button)dialog.AcceptButton).PerformClick();
             }));
             WaitUntil(() => !dialog.Visible);
+        }
+
+        /// <summary>
+        /// Types the red into the colour dialog, as a user does, and returns the colour shown.
+        /// </summary>
+        public static Microsoft.Xna.Framework.Color AnswerColorDialog(string red)
+        {
+            Form dialog = Dialog("Color");
+            TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
+            dialog.Invoke((Action)(() => { boxes[3].Focus(); boxes[3].SelectAll(); }));
+            Xdo($"type {red}");
+            Xdo("key Return");
+            int[] rgb = (int[])dialog.Invoke((Func<int[]>)(() => boxes.Skip(3).Select(b => int.Parse(b.Text)).ToArray()));
+            Answer(dialog);
+            return new Microsoft.Xna.Framework.Color(rgb[0], rgb[1], rgb[2]);
         }
 
         /// <summary>
