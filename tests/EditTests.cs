@@ -14,8 +14,6 @@ namespace EvveRel.Tests
             this.program = program;
         }
 
-        string Text(string item) => program.OnUi(() => ((ToolStripItem)ProgramFixture.Field(program.Form, item)).Text);
-
         bool Enabled(string control) => program.OnUi(() =>
         {
             object c = ProgramFixture.Field(program.Form, control);
@@ -35,16 +33,16 @@ namespace EvveRel.Tests
             program.Reset();
             SetMaximumWords("2");
             Assert.Equal(new[] { "cloud", "river" }, program.WordTexts());
-            Assert.Equal("Undo : Maximum words changed to 2", Text("undoToolStripMenuItem"));
+            Assert.Equal("Undo : Maximum words changed to 2", program.Text("undoToolStripMenuItem"));
 
             program.ClickAndSettle("undoToolStripMenuItem");
             Assert.Equal(new[] { "cloud", "mountain", "river", "sun" }, program.WordTexts());
-            Assert.Equal("Redo : Maximum words changed to 2", Text("redoToolStripMenuItem"));
+            Assert.Equal("Redo : Maximum words changed to 2", program.Text("redoToolStripMenuItem"));
             Assert.True(Enabled("redoButton"));
 
             program.ClickAndSettle("redoButton");
             Assert.Equal(new[] { "cloud", "river" }, program.WordTexts());
-            Assert.Equal("Undo : Maximum words changed to 2", Text("undoToolStripMenuItem"));
+            Assert.Equal("Undo : Maximum words changed to 2", program.Text("undoToolStripMenuItem"));
             Assert.False(Enabled("redoToolStripMenuItem"));
 
             program.ClickAndSettle("undoButton");
@@ -61,14 +59,14 @@ namespace EvveRel.Tests
             SetMaximumWords("1");
 
             Assert.False(Enabled("redoToolStripMenuItem"));
-            Assert.Equal("Redo", Text("redoToolStripMenuItem"));
+            Assert.Equal("Redo", program.Text("redoToolStripMenuItem"));
             program.ClickAndSettle("undoToolStripMenuItem");
             Assert.Equal(new[] { "cloud", "mountain", "river", "sun" }, program.WordTexts());
-            Assert.Equal("Redo : Maximum words changed to 1", Text("redoToolStripMenuItem"));
+            Assert.Equal("Redo : Maximum words changed to 1", program.Text("redoToolStripMenuItem"));
 
             while (Enabled("undoToolStripMenuItem"))
                 program.ClickAndSettle("undoToolStripMenuItem");
-            Assert.Equal("Undo", Text("undoToolStripMenuItem"));
+            Assert.Equal("Undo", program.Text("undoToolStripMenuItem"));
             Assert.False(Enabled("undoButton"));
             Assert.Equal(new[] { "maniwordle" }, program.WordTexts());
             while (Enabled("redoToolStripMenuItem"))

@@ -63,14 +63,14 @@ namespace EvveRel.Tests
 
             Assert.Equal(new[] { "lake", "stone" }, program.WordTexts());
             Assert.Empty(program.Settings.CustomWordsRemoved);
-            Assert.Equal("Undo : Create new", program.OnUi(() => ((ToolStripMenuItem)ProgramFixture.Field(program.Form, "undoToolStripMenuItem")).Text));
+            Assert.Equal("Undo : Create new", program.Text("undoToolStripMenuItem"));
         }
 
         [Fact]
         public void CreateNewCancelledOrEmptyChangesNothing()
         {
             program.Reset();
-            string undoText = UndoText();
+            string undoText = program.Text("undoToolStripMenuItem");
 
             program.Click("createNewToolStripMenuItem");
             ProgramFixture.Close(ProgramFixture.Dialog<TextInputForm>());
@@ -79,10 +79,8 @@ namespace EvveRel.Tests
             program.Settle();
 
             Assert.Equal(new[] { "cloud", "mountain", "river", "sun" }, program.WordTexts());
-            Assert.Equal(undoText, UndoText());
+            Assert.Equal(undoText, program.Text("undoToolStripMenuItem"));
         }
-
-        string UndoText() => program.OnUi(() => ((ToolStripMenuItem)ProgramFixture.Field(program.Form, "undoToolStripMenuItem")).Text);
 
         [Fact]
         public void SaveThenOpenRestoresWordsPlacesColoursFontsAndSettings()
@@ -105,7 +103,7 @@ namespace EvveRel.Tests
             program.Settle();
 
             Assert.Equal(saved, Snapshot());
-            Assert.Equal("Undo : Open File", UndoText());
+            Assert.Equal("Undo : Open File", program.Text("undoToolStripMenuItem"));
         }
 
         string Snapshot() => program.OnUi(() => string.Join("|", program.Screen.Words.Select(w =>

@@ -22,16 +22,6 @@ namespace EvveRel.Tests
             this.program = program;
         }
 
-        void AssertNoOverlaps()
-        {
-            program.OnUi(() =>
-            {
-                foreach (var a in program.Screen.Words)
-                    foreach (var b in program.Screen.Words.Where(b => b != a))
-                        Assert.False(a.IntersectPixels(ref a.PositionRO, a.Rotation, b), a.TextRO + " overlaps " + b.TextRO);
-            });
-        }
-
         [Fact]
         public void ChangeFontRebuildsWithTheFontChosen()
         {
@@ -89,7 +79,7 @@ namespace EvveRel.Tests
             program.ClickAndSettle("orientationVerticalToolStripMenuItem");
             Assert.Equal(0f, program.Word("cloud").Rotation);
             Assert.All(program.Screen.Words.Where(w => w.TextRO != "cloud"), w => Assert.Equal(MathHelper.Pi * 0.5f, w.Rotation));
-            AssertNoOverlaps();
+            program.AssertNoOverlaps();
 
             program.ClickAndSettle("orientationAnyWhichWayToolStripMenuItem");
             Assert.All(program.Screen.Words.Where(w => w.TextRO != "cloud"), w => Assert.InRange(w.Rotation, -1.54f, 1.61f));
@@ -176,7 +166,7 @@ namespace EvveRel.Tests
             program.ClickAndSettle("reLayoutButton");
             Assert.NotEqual(before, Places());
             Assert.Equal(place, pinned.PositionRO);
-            AssertNoOverlaps();
+            program.AssertNoOverlaps();
 
             program.ClickAndSettle("reColorButton");
             Assert.Equal(pinnedColour, pinned.ColorRO);
@@ -186,13 +176,11 @@ namespace EvveRel.Tests
             Assert.All(program.Screen.Words, w => Assert.False(w.Pinned));
 
             program.ClickAndSettle("randomizeButton");
-            Assert.Equal("Undo : Random generation", program.OnUi(() => ((ToolStripItem)ProgramFixture.Field(program.Form, "undoToolStripMenuItem")).Text));
+            Assert.Equal("Undo : Random generation", program.Text("undoToolStripMenuItem"));
             Assert.All(program.Screen.Words, w => Assert.Equal(program.Settings.Font_.FontFamily.Name, w.FontRO.FontFamily.Name));
-            // Colours are kept below 255 in each channel.
-            Assert.All(program.Screen.Words, w => Assert.Contains(program.Settings.SelectedPalette.ColorPool, c =>
-                Math.Abs(c.R - w.ColorRO.R) <= 1 && Math.Abs(c.G - w.ColorRO.G) <= 1 && Math.Abs(c.B - w.ColorRO.B) <= 1));
+            Assert.All(program.Screen.Words, w => Assert.True(program.FromPalette(w.ColorRO)));
             Assert.True(program.OnUi(() => program.Form.OrientationItems[program.Settings.Orientation_].Checked));
-            AssertNoOverlaps();
+            program.AssertNoOverlaps();
         }
     }
 }

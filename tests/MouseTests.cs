@@ -30,18 +30,6 @@ namespace EvveRel.Tests
             program.Settle();
         }
 
-        string UndoText() => program.OnUi(() => ((ToolStripItem)ProgramFixture.Field(program.Form, "undoToolStripMenuItem")).Text);
-
-        void AssertNoOverlaps()
-        {
-            program.OnUi(() =>
-            {
-                foreach (var a in program.Screen.Words)
-                    foreach (var b in program.Screen.Words.Where(b => b != a))
-                        Assert.False(a.IntersectPixels(ref a.PositionRO, a.Rotation, b), a.TextRO + " overlaps " + b.TextRO);
-            });
-        }
-
         static void Keys(string keys)
         {
             foreach (string key in keys.Split('+'))
@@ -67,8 +55,8 @@ namespace EvveRel.Tests
             Assert.InRange(cloud.PositionRO.X, to.X - 2, to.X + 2);
             Assert.InRange(cloud.PositionRO.Y, to.Y - 2, to.Y + 2);
             Assert.NotEqual(to, river.PositionRO);
-            AssertNoOverlaps();
-            Assert.Equal("Undo : Move the word, \"cloud\"", UndoText());
+            program.AssertNoOverlaps();
+            Assert.Equal("Undo : Move the word, \"cloud\"", program.Text("undoToolStripMenuItem"));
 
             Keys("Control_L+z");
             program.Settle();
@@ -92,8 +80,8 @@ namespace EvveRel.Tests
             program.Drag(program.OnScreen(handle.X, handle.Y), new Point(centre.X + 150, centre.Y));
 
             Assert.InRange(program.Word("cloud").Rotation, Microsoft.Xna.Framework.MathHelper.PiOver2 - 0.05f, Microsoft.Xna.Framework.MathHelper.PiOver2 + 0.05f);
-            Assert.Equal("Undo : Rotate the word, \"cloud\"", UndoText());
-            AssertNoOverlaps();
+            Assert.Equal("Undo : Rotate the word, \"cloud\"", program.Text("undoToolStripMenuItem"));
+            program.AssertNoOverlaps();
         }
 
         [Fact]
@@ -147,7 +135,7 @@ namespace EvveRel.Tests
             Assert.Equal(17, chosen.R);
             Assert.Equal(chosen, program.Settings.SelectedPalette.BackGroundColor);
             Assert.Equal(chosen, program.Settings.CustomPalette.BackGroundColor);
-            Assert.Equal("Undo : Change background color", UndoText());
+            Assert.Equal("Undo : Change background color", program.Text("undoToolStripMenuItem"));
         }
 
         Point River() => program.OnScreen(program.Word("river"));
@@ -169,8 +157,8 @@ namespace EvveRel.Tests
             program.Settle();
 
             Assert.Equal((float)(-Math.PI / 4), program.Word("river").Rotation, 4);
-            Assert.Equal("Undo : Rotate the word, \"river\"", UndoText());
-            AssertNoOverlaps();
+            Assert.Equal("Undo : Rotate the word, \"river\"", program.Text("undoToolStripMenuItem"));
+            program.AssertNoOverlaps();
         }
 
         [Fact]

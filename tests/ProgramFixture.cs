@@ -230,6 +230,28 @@ namespace EvveRel.Tests
             NewCloud(text);
         }
 
+        /// <summary>
+        /// The text of a menu item of the main form, which names the step it undoes or redoes.
+        /// </summary>
+        public string Text(string item) => OnUi(() => ((ToolStripItem)Field(Form, item)).Text);
+
+        public void AssertNoOverlaps()
+        {
+            OnUi(() =>
+            {
+                foreach (var a in Screen.Words)
+                    foreach (var b in Screen.Words.Where(b => b != a))
+                        Assert.False(a.IntersectPixels(ref a.PositionRO, a.Rotation, b), a.TextRO + " overlaps " + b.TextRO);
+            });
+        }
+
+        /// <summary>
+        /// Whether the colour is one of the selected palette's; word colours are kept below 255
+        /// in each channel.
+        /// </summary>
+        public bool FromPalette(Microsoft.Xna.Framework.Color colour) => Settings.SelectedPalette.ColorPool.Any(c =>
+            Math.Min((int)c.R, 254) == colour.R && Math.Min((int)c.G, 254) == colour.G && Math.Min((int)c.B, 254) == colour.B);
+
         public ManiWordleWord Word(string text) => Screen.Words.Single(w => w.TextRO == text);
 
         public string[] WordTexts() => OnUi(() => Screen.Words.Select(w => w.TextRO).OrderBy(t => t, System.StringComparer.Ordinal).ToArray());

@@ -43,17 +43,9 @@ namespace EvveRel.Tests
             program.Reset(text);
             program.ClickAndSettle("orientationAnyWhichWayToolStripMenuItem");
 
-            program.OnUi(() =>
-            {
-                var words = program.Screen.Words;
-                Assert.Equal(40, words.Count);
-                for (int i = 0; i < words.Count; i++)
-                {
-                    Assert.Contains(words[i].ColorRO, program.Settings.SelectedPalette.ColorPool.Select(c => new Color(Math.Min((int)c.R, 254), Math.Min((int)c.G, 254), Math.Min((int)c.B, 254))));
-                    for (int j = i + 1; j < words.Count; j++)
-                        Assert.False(words[i].IntersectPixels(ref words[i].PositionRO, words[i].Rotation, words[j]), words[i].TextRO + " overlaps " + words[j].TextRO);
-                }
-            });
+            Assert.Equal(40, program.Screen.Words.Count);
+            Assert.All(program.Screen.Words, w => Assert.True(program.FromPalette(w.ColorRO)));
+            program.AssertNoOverlaps();
         }
 
         [Fact]
