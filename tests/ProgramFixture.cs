@@ -45,7 +45,6 @@ namespace EvveRel.Tests
         public MainMenuForm Form => MainMenuForm.MMF;
         public ManiWordleScreen Screen => Form.ManiWordleScreen_;
         public UserSettings Settings => UserSettings.RequestUserSettingsObject();
-        public bool ProgramRunning => programThread.IsAlive;
 
         /// <summary>
         /// Runs the function on the program's UI thread; a program that does not answer fails
