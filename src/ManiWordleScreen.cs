@@ -1353,6 +1353,8 @@ namespace EvveRel
                 this.Words[i].DisplayColorG = this.Words[i].ColorRO.G;
                 this.Words[i].DisplayColorB = this.Words[i].ColorRO.B;
                 this.Words[i].DisplayColorA = this.Words[i].ColorRO.A;
+                // Draw takes the colour that Update rounds from these, so it is rounded again here.
+                this.Words[i].Update(false);
             }
 
             float bottom, right;

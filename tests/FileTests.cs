@@ -138,8 +138,6 @@ namespace EvveRel.Tests
         {
             program.Reset();
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-            // The colours ease in over the frames after a build.
-            program.WaitFrames(150);
 
             program.Click("saveScreenToolStripMenuItem");
             ProgramFixture.AnswerFileDialog(path);
