@@ -51,7 +51,7 @@ namespace Microsoft.Xna.Framework
                 timer.Tick += (sender, e) =>
                 {
                     // A modal dialog opened from Update or Draw runs its own message loop, where
-                    // this timer goes on ticking; that tick waits for the frame to finish.
+                    // this timer goes on ticking; such ticks are skipped until the frame ends.
                     if (inTick)
                         return;
                     inTick = true;
