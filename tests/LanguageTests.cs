@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -70,16 +71,21 @@ namespace EvveRel.Tests
             Assert.Equal(new[] { "and", "el", "of", "river", "sol", "sun", "the" }, program.WordTexts());
 
             program.ClickAndSettle("removeCommonWordsToolStripMenuItem");
-            var combo = program.Form.CommonWordLanguageToolStripComboBox;
-            program.OnUi(() =>
-            {
-                ((ToolStripMenuItem)ProgramFixture.Field(program.Form, "languageToolStripMenuItem")).ShowDropDown();
-                combo.Focus();
-            });
-            ProgramFixture.WaitUntil(() => program.OnUi(() => combo.Focused));
-            program.OnUi(() => combo.SelectedItem = "Spanish");
+            // The language is picked as a user picks it: open the menu, click the box, click the item.
+            var languages = (ToolStripMenuItem)ProgramFixture.Field(program.Form, "languageToolStripMenuItem");
+            ComboBox box = program.Form.CommonWordLanguageToolStripComboBox.ComboBox;
+            Point menu = program.OnUi(() => languages.Owner.PointToScreen(new Point(languages.Bounds.X + languages.Bounds.Width / 2, languages.Bounds.Y + languages.Bounds.Height / 2)));
+            ProgramFixture.Xdo($"mousemove {menu.X} {menu.Y} click 1");
+            ProgramFixture.WaitUntil(() => program.OnUi(() => languages.DropDown.Visible));
+            Point boxCentre = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height / 2)));
+            ProgramFixture.Xdo($"mousemove {boxCentre.X} {boxCentre.Y} click 1");
+            ProgramFixture.WaitUntil(() => program.OnUi(() => box.DroppedDown));
+            Point spanish = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height + box.ItemHeight * 3 / 2)));
+            ProgramFixture.Xdo($"mousemove {spanish.X} {spanish.Y} click 1");
             program.Settle();
+            program.OnUi(() => languages.DropDown.Close());
 
+            Assert.Equal("Spanish", program.Settings.SelectedLanguage);
             Assert.Equal(new[] { "and", "of", "river", "sol", "sun", "the" }, program.WordTexts());
         }
     }
