@@ -705,14 +705,12 @@ namespace EvveRel
                             // The pre-open state is stored first, so opening a file can be undone.
                             SaveCurrentState("Open file");
 
-                            FileStream load = new FileStream(openDialog.FileName, FileMode.Open);
-                            GZipStream gzip = new GZipStream(load, CompressionMode.Decompress);
-                            var br = new BinaryReader(gzip);
-
-                            ReadStateFromStreamAndApply(br, "EvveRel.0");
-                            br.Close();
-                            gzip.Close();
-                            load.Close();
+                            using (FileStream load = new FileStream(openDialog.FileName, FileMode.Open))
+                            using (GZipStream gzip = new GZipStream(load, CompressionMode.Decompress))
+                            using (var br = new BinaryReader(gzip))
+                            {
+                                ReadStateFromStreamAndApply(br, "EvveRel.0");
+                            }
 
                             // Opening always leaves one undo entry and clears redo, so the menu is
                             // set directly.
@@ -790,6 +788,7 @@ namespace EvveRel
                         ManiWordleScreen_.Words.Remove(selectedWord);
                         ManiWordleScreen_.Words.Add(newWord);
                         ManiWordleScreen_.CurrentlySelectedWord = newWord;
+                        selectedWord.Dispose();
                     }
                 }
 

@@ -988,68 +988,72 @@ namespace EvveRel
         /// </summary>
         public void PushCollidingWords()
         {
-            this.handleInputAlreadyPlacedWords.Clear();
-            this.handleInputToBePlacedWords.Clear();
-
-            for (int i = 0; i < this.Words.Count; i++)
+            // The words are read and their StayAtPosition set while the arbiter is not placing them.
+            lock (ManiWordleScreen.WorkingWordsLock)
             {
-                if (this.CurrentlySelectedWord != this.Words[i])
+                this.handleInputAlreadyPlacedWords.Clear();
+                this.handleInputToBePlacedWords.Clear();
+
+                for (int i = 0; i < this.Words.Count; i++)
                 {
-                    if (this.Words[i].Pinned)
+                    if (this.CurrentlySelectedWord != this.Words[i])
                     {
-                        this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
-                    }
-                    else
-                    {
-                        if (this.CurrentlySelectedWord.IntersectPixels(ref CurrentlySelectedWord.PositionRO, CurrentlySelectedWord.Rotation, this.Words[i]))
+                        if (this.Words[i].Pinned)
                         {
-                            if (this.Words[i].WordSizeRO < this.CurrentlySelectedWord.WordSizeRO)
+                            this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
+                        }
+                        else
+                        {
+                            if (this.CurrentlySelectedWord.IntersectPixels(ref CurrentlySelectedWord.PositionRO, CurrentlySelectedWord.Rotation, this.Words[i]))
                             {
-                                this.handleInputToBePlacedWords.Add(this.Words[i]);
+                                if (this.Words[i].WordSizeRO < this.CurrentlySelectedWord.WordSizeRO)
+                                {
+                                    this.handleInputToBePlacedWords.Add(this.Words[i]);
+                                }
+                                else
+                                {
+                                    this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
+                                }
                             }
                             else
                             {
                                 this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
                             }
                         }
-                        else
-                        {
-                            this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
-                        }
                     }
-                }
-                else
-                {
-                    this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
-                }
+                    else
+                    {
+                        this.handleInputAlreadyPlacedWords.Add(this.Words[i]);
+                    }
 
             
-            }
+                }
 
 
-            // The arbiter is signalled only when something must move. It is not awaited, so
-            // positions change over the frames that follow.
-            if (this.handleInputToBePlacedWords.Count > 0)
-            {
-                lock (ManiWordleScreen.NewWorkingWordsLock)
+                // The arbiter is signalled only when something must move. It is not awaited, so
+                // positions change over the frames that follow.
+                if (this.handleInputToBePlacedWords.Count > 0)
                 {
-                    this.newWorkingWords.Clear();
-                    this.newWorkingWordsStartingIndex = this.handleInputAlreadyPlacedWords.Count;
-                    this.handleInputToBePlacedWords.Sort(this.CompareWordCount);
-
-                    for (int i = 0; i < this.handleInputAlreadyPlacedWords.Count; i++)
+                    lock (ManiWordleScreen.NewWorkingWordsLock)
                     {
-                        this.handleInputAlreadyPlacedWords[i].StayAtPosition = true;
-                        this.newWorkingWords.Add(this.handleInputAlreadyPlacedWords[i]);
-                    }
-                    for (int i = 0; i < this.handleInputToBePlacedWords.Count; i++)
-                    {
-                        this.handleInputToBePlacedWords[i].StayAtPosition = false;
-                        this.newWorkingWords.Add(this.handleInputToBePlacedWords[i]);
-                    }
+                        this.newWorkingWords.Clear();
+                        this.newWorkingWordsStartingIndex = this.handleInputAlreadyPlacedWords.Count;
+                        this.handleInputToBePlacedWords.Sort(this.CompareWordCount);
 
-                    this.currentSpiralSkipCount = PlacerCheckerWorkingNumber;
-                    this.placerArbitorThreadBlock.Set();
+                        for (int i = 0; i < this.handleInputAlreadyPlacedWords.Count; i++)
+                        {
+                            this.handleInputAlreadyPlacedWords[i].StayAtPosition = true;
+                            this.newWorkingWords.Add(this.handleInputAlreadyPlacedWords[i]);
+                        }
+                        for (int i = 0; i < this.handleInputToBePlacedWords.Count; i++)
+                        {
+                            this.handleInputToBePlacedWords[i].StayAtPosition = false;
+                            this.newWorkingWords.Add(this.handleInputToBePlacedWords[i]);
+                        }
+
+                        this.currentSpiralSkipCount = PlacerCheckerWorkingNumber;
+                        this.placerArbitorThreadBlock.Set();
+                    }
                 }
             }
         }
@@ -1465,6 +1469,7 @@ namespace EvveRel
             }
 
             bigBitmap.Save(this.ScreenShotFileName, System.Drawing.Imaging.ImageFormat.Png);
+            bigBitmap.Dispose();
 
             // Restores the display positions that the tiling overwrote, so the on-screen animation
             // goes on from where it was.

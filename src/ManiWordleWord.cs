@@ -53,11 +53,14 @@ namespace EvveRel
             WordSizeRO = size;
             // The font is rebuilt in pixel units, so the size means pixels whatever the unit of
             // the source font.
+            FontRO?.Dispose();
             FontRO = new Drawing.Font(font.FontFamily, size, font.Style, Drawing.GraphicsUnit.Pixel);
 
             Drawing.Bitmap longestBitmap = new Drawing.Bitmap(1, 1);
             Drawing.Graphics longestGraphics = Drawing.Graphics.FromImage(longestBitmap);
             Drawing.SizeF textSize = longestGraphics.MeasureString(TextRO, FontRO, new Drawing.PointF(0, 0), Drawing.StringFormat.GenericDefault);
+            longestGraphics.Dispose();
+            longestBitmap.Dispose();
 
             // Find out how wide and tall, roughly, the textures will have to be in order to display the word
             // horizontally, vertically, and diagonally, factoring in the stretch factor for diagonal words
@@ -152,6 +155,8 @@ namespace EvveRel
                     }
                 }
             }
+            textGraphics.Dispose();
+            textBitmap.Dispose();
 
             TextureRO = new Texture2D(ScreenManager.SM.GraphicsDevice, WidthRO, HeightRO);
             TextureRO.SetData<Color>(colorArray);
@@ -323,6 +328,7 @@ namespace EvveRel
             {
                 MaskRO.Clear();
                 TextureRO.Dispose();
+                FontRO.Dispose();
             }
             catch
             {

@@ -221,7 +221,7 @@ namespace EvveRel
             int perpanelwidth = (int)((float)totalWidth / (float)pd.ColorPool.Count);
             // Old swatch panels are disposed before Clear, because removing a control from a
             // collection does not release its window handle.
-            foreach (Panel panelControl in wordColorsTable.Controls)
+            foreach (Panel panelControl in wordColorsTable.Controls.OfType<Panel>().ToArray())
             {
                 panelControl.Dispose();
             }
@@ -271,11 +271,11 @@ namespace EvveRel
             if (numberOfColors.Value < chosenPalette.ColorPool.Count)
             {
                 // Index 0 is always the custom palette, because InitializePaletteList adds it
-                // before the named palettes. The spinner moves one step per event, so dropping the
-                // last colour keeps the count in step.
+                // before the named palettes. The colours past the spinner's value are dropped, so
+                // a count typed several steps away is kept.
                 if (paletteList.SelectedIndex == 0)
                 {
-                    customPaletteDefinition.ColorPool.RemoveAt(customPaletteDefinition.ColorPool.Count - 1);
+                    customPaletteDefinition.ColorPool.RemoveRange((int)numberOfColors.Value, customPaletteDefinition.ColorPool.Count - (int)numberOfColors.Value);
                     customPaletteDefinition.ColorPool.TrimExcess();
                 }
                 else
@@ -285,7 +285,7 @@ namespace EvveRel
                     customPaletteDefinition.BackGroundColor = chosenPalette.BackGroundColor;
                     customPaletteDefinition.ColorPool.Clear();
                     customPaletteDefinition.ColorPool.AddRange(chosenPalette.ColorPool);
-                    customPaletteDefinition.ColorPool.RemoveAt(customPaletteDefinition.ColorPool.Count - 1);
+                    customPaletteDefinition.ColorPool.RemoveRange((int)numberOfColors.Value, customPaletteDefinition.ColorPool.Count - (int)numberOfColors.Value);
                     customPaletteDefinition.ColorPool.TrimExcess();
                     // Changing the selection raises SelectedIndexChanged, which redraws the
                     // swatches and sets the spinner to the new count. The count now matches, so
@@ -301,15 +301,19 @@ namespace EvveRel
             }
             else
             {
-                // automatically generate a random color for user's convenience
-                byte rRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
-                byte gRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
-                byte bRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
-                Microsoft.Xna.Framework.Color newColor = new Microsoft.Xna.Framework.Color(rRandy, gRandy, bRandy);
+                // automatically generate a random color for each one added, for user's convenience
+                List<Microsoft.Xna.Framework.Color> newColors = new List<Microsoft.Xna.Framework.Color>();
+                while (chosenPalette.ColorPool.Count + newColors.Count < numberOfColors.Value)
+                {
+                    byte rRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
+                    byte gRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
+                    byte bRandy = (byte)(ScreenManager.SM.Random_.Next(0, 256));
+                    newColors.Add(new Microsoft.Xna.Framework.Color(rRandy, gRandy, bRandy));
+                }
 
                 if (paletteList.SelectedIndex == 0)
                 {
-                    customPaletteDefinition.ColorPool.Add(newColor);
+                    customPaletteDefinition.ColorPool.AddRange(newColors);
                     customPaletteDefinition.ColorPool.TrimExcess();
                     handleSelectedPaletteChange(this, EventArgs.Empty);
                     return;
@@ -319,7 +323,7 @@ namespace EvveRel
                     customPaletteDefinition.BackGroundColor = chosenPalette.BackGroundColor;
                     customPaletteDefinition.ColorPool.Clear();
                     customPaletteDefinition.ColorPool.AddRange(chosenPalette.ColorPool);
-                    customPaletteDefinition.ColorPool.Add(newColor);
+                    customPaletteDefinition.ColorPool.AddRange(newColors);
                     customPaletteDefinition.ColorPool.TrimExcess();
                     paletteList.SelectedIndex = 0;
                 }
@@ -399,9 +403,9 @@ namespace EvveRel
                 {
                     MainMenuForm.MMF.SaveCurrentState("Palette Changed to Custom");
                 }
-                // This stores the form's own PaletteDefinition instance, so later edits in this
-                // form change the stored custom palette even before the next Apply.
-                _currentUserSettings.CustomPalette = customPaletteDefinition;
+                // A copy is stored, so later edits in this form reach the settings only on the
+                // next Apply.
+                _currentUserSettings.CustomPalette = new PaletteDefinition(customPaletteDefinition.Name, customPaletteDefinition.BackGroundColor, customPaletteDefinition.ColorPool);
                 _currentUserSettings.SelectedPalette = _currentUserSettings.CustomPalette;
             }
             else

@@ -95,6 +95,7 @@ namespace EvveRel
             {
                 Content.Unload();
                 Content.Dispose();
+                Content = null;
             }
             catch
             {

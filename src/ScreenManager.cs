@@ -302,9 +302,12 @@ namespace EvveRel
 
             // Failed actions are only put back after the loop ends. Otherwise an action that keeps
             // failing would make the while loop spin forever.
-            while (actionsToRequeueRO.Count != 0)
+            lock (actionQueueLock)
             {
-                actionQueueRO.Enqueue(actionsToRequeueRO.Dequeue());
+                while (actionsToRequeueRO.Count != 0)
+                {
+                    actionQueueRO.Enqueue(actionsToRequeueRO.Dequeue());
+                }
             }
 
             //ACTIVE CHECK
@@ -328,9 +331,8 @@ namespace EvveRel
             lock (screenStackLock)
             {
                 screenStackForUpdate = screenStack.ToArray();
-                // This calls LINQ's Reverse, which returns a new sequence that is thrown away. The
-                // array keeps stack order, bottom screen first.
-                screenStackForUpdate.Reverse();
+                // Reversed in place, so the top screen comes first.
+                Array.Reverse(screenStackForUpdate);
             }
 
             // Screens are updated from a copy, so screens can add or remove themselves during
@@ -424,8 +426,7 @@ namespace EvveRel
         public void SetExclusiveScreen(ScreenBase screen)
         {
             //Get rid of the others, then show the most imporant one
-            exclusiveScreen = screen;
-            EnqueueAction(ACTIONSetExclusiveScreen);
+            EnqueueAction(() => { exclusiveScreen = screen; return ACTIONSetExclusiveScreen(); });
         }
         //Some confusion with the screen order here, probably because screen order only changes with other screens
         bool ACTIONSetExclusiveScreen()
