@@ -158,9 +158,9 @@ namespace EvveRel
             }
 
             this.mouseCursorWord.HeightRO = this.mouseCursorWord.WidthRO = MousePointerCollisionSize;
-            this.mouseCursorWord.WidthHalfRO = (float)this.mouseCursorWord.WidthRO / 2f;
+            this.mouseCursorWord.WidthHalfRO = this.mouseCursorWord.WidthRO / 2f;
             this.mouseCursorWord.WidthHalfNegRO = -this.mouseCursorWord.WidthHalfRO;
-            this.mouseCursorWord.HeightHalfRO = (float)this.mouseCursorWord.HeightRO / 2f;
+            this.mouseCursorWord.HeightHalfRO = this.mouseCursorWord.HeightRO / 2f;
             this.mouseCursorWord.HeightHalfNegRO = -this.mouseCursorWord.HeightHalfRO;
             // Half the diagonal of the 4x4 box, sqrt(16+16)/2, about 2.83.
             this.mouseCursorWord.DiagonalHalfRO = (float)Math.Sqrt(this.mouseCursorWord.WidthRO * this.mouseCursorWord.WidthRO + this.mouseCursorWord.HeightRO * this.mouseCursorWord.HeightRO) / 2f;
@@ -610,12 +610,12 @@ namespace EvveRel
         {
             int areaSum = 0;
 
-            float max = (float)this.Words[0].CountRO;
-            float min = (float)this.Words[this.Words.Count - 1].CountRO;
+            float max = this.Words[0].CountRO;
+            float min = this.Words[this.Words.Count - 1].CountRO;
             float diff = max - min + 1f;
             for (int i = 0; i < this.Words.Count; i++)
             {
-                float fontSize = MathHelper.SmoothStep(this.userSettings.MinWordSize, this.userSettings.MaxWordSize, ((float)this.Words[i].CountRO - min + 1f) / diff);
+                float fontSize = MathHelper.SmoothStep(this.userSettings.MinWordSize, this.userSettings.MaxWordSize, (this.Words[i].CountRO - min + 1f) / diff);
                 int pixelCount = this.Words[i].InitializeFontSize(this.userSettings.Font_, fontSize);
                 areaSum += pixelCount;
             }
@@ -936,7 +936,7 @@ namespace EvveRel
                 // handle sits straight above an unrotated word. Atan covers only a half-turn, so
                 // Pi is taken off when the mouse is left of the centre. The tiny X value keeps
                 // Atan from dividing by zero.
-                Vector2 direction = new Vector2((float)IN.CurrentMouse.X - (this.CurrentlySelectedWord.PositionRO.X + SM.ScreenCenter.X), (float)IN.CurrentMouse.Y - (this.CurrentlySelectedWord.PositionRO.Y + SM.ScreenCenter.Y));
+                Vector2 direction = new Vector2(IN.CurrentMouse.X - (this.CurrentlySelectedWord.PositionRO.X + SM.ScreenCenter.X), IN.CurrentMouse.Y - (this.CurrentlySelectedWord.PositionRO.Y + SM.ScreenCenter.Y));
                 if (direction.X == 0f)
                 {
                     direction.X = 0.0000000001f;
@@ -946,7 +946,7 @@ namespace EvveRel
                 float rotation = (float)Math.Atan(direction.Y / direction.X);
 
                 rotation += MathHelper.PiOver2;
-                if ((float)IN.CurrentMouse.X < this.CurrentlySelectedWord.PositionRO.X + SM.ScreenCenter.X)
+                if (IN.CurrentMouse.X < this.CurrentlySelectedWord.PositionRO.X + SM.ScreenCenter.X)
                 {
                     rotation -= MathHelper.Pi;
                 }
@@ -1514,7 +1514,7 @@ namespace EvveRel
         {
             // Rotator handle, placed 80 above the top edge of the word. This matches
             // RotatorOffset, the length of the line drawn to it.
-            this.currentlySelectedWordControlPoints[0] = new Vector2(0, -80f + (float)CurrentlySelectedWord.HeightHalfNegRO);
+            this.currentlySelectedWordControlPoints[0] = new Vector2(0, -80f + CurrentlySelectedWord.HeightHalfNegRO);
 
             this.currentlySelectedWordControlPoints[1] = new Vector2(CurrentlySelectedWord.WidthHalfNegRO, CurrentlySelectedWord.HeightHalfNegRO);
 

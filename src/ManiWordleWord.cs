@@ -177,16 +177,16 @@ namespace EvveRel
 
         public void SetConvenienceValues()
         {
-            WidthInSingleRO = (float)WidthRO;
-            HeightInSingleRO = (float)HeightRO;
+            WidthInSingleRO = WidthRO;
+            HeightInSingleRO = HeightRO;
 
-            WidthHalfRO = (float)WidthRO / 2f;
-            WidthHalfNegRO = (float)WidthRO / -2f;
+            WidthHalfRO = WidthRO / 2f;
+            WidthHalfNegRO = WidthRO / -2f;
 
-            HeightHalfRO = (float)HeightRO / 2f;
-            HeightHalfNegRO = (float)HeightRO / -2f;
+            HeightHalfRO = HeightRO / 2f;
+            HeightHalfNegRO = HeightRO / -2f;
 
-            NumberOfPixelsRO = (int)(WidthRO * HeightRO);
+            NumberOfPixelsRO = WidthRO * HeightRO;
 
             textureCenter = new Vector2(WidthHalfRO, HeightHalfRO);
 
@@ -368,10 +368,10 @@ namespace EvveRel
             DisplayColorA += (ColorASingle - DisplayColorA) * ApproachFactorColorRO;
             // The displayed colour channels are rounded from their float trackers. Because they
             // ease between byte targets, each one stays within 0 to 255.
-            displayColor.A = (byte)System.Math.Round((double)DisplayColorA);
-            displayColor.R = (byte)System.Math.Round((double)DisplayColorR);
-            displayColor.G = (byte)System.Math.Round((double)DisplayColorG);
-            displayColor.B = (byte)System.Math.Round((double)DisplayColorB);
+            displayColor.A = (byte)System.Math.Round(DisplayColorA);
+            displayColor.R = (byte)System.Math.Round(DisplayColorR);
+            displayColor.G = (byte)System.Math.Round(DisplayColorG);
+            displayColor.B = (byte)System.Math.Round(DisplayColorB);
 
         }
          #endregion

@@ -209,7 +209,7 @@ namespace EvveRel
 
         void SetBackgroundColorTable(PaletteDefinition pd)
         {
-            wordColorsPanel.BackColor = Color.FromArgb(255, (int)pd.BackGroundColor.R, (int)pd.BackGroundColor.G, (int)pd.BackGroundColor.B);
+            wordColorsPanel.BackColor = Color.FromArgb(255, pd.BackGroundColor.R, pd.BackGroundColor.G, pd.BackGroundColor.B);
         }
 
         void SetWordColorsTable(PaletteDefinition pd)
@@ -218,7 +218,7 @@ namespace EvveRel
             // colours leaves 453 - 18 = 435, so 108 pixels per swatch. An empty pool would make
             // the division by zero here yield an infinite width.
             int totalWidth = wordColorsTable.Width - 6 * (pd.ColorPool.Count - 1);
-            int perpanelwidth = (int)((float)totalWidth / (float)pd.ColorPool.Count);
+            int perpanelwidth = (int)((float)totalWidth / pd.ColorPool.Count);
             // Old swatch panels are disposed before Clear, because removing a control from a
             // collection does not release its window handle.
             foreach (Panel panelControl in wordColorsTable.Controls.OfType<Panel>().ToArray())
@@ -233,11 +233,11 @@ namespace EvveRel
             {
                 // Every column gets the same percent weight, so the columns split the table width
                 // evenly whatever the count.
-                wordColorsTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, (float)10));
+                wordColorsTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 10f));
                 wordColorsTable.Controls.Add(new Panel());
                 wordColorsTable.Controls[i].Height = 95;
                 wordColorsTable.Controls[i].Width = perpanelwidth;
-                wordColorsTable.Controls[i].BackColor = Color.FromArgb(255, (int)pd.ColorPool[i].R, (int)pd.ColorPool[i].G, (int)pd.ColorPool[i].B);
+                wordColorsTable.Controls[i].BackColor = Color.FromArgb(255, pd.ColorPool[i].R, pd.ColorPool[i].G, pd.ColorPool[i].B);
                 wordColorsTable.Controls[i].Click += new EventHandler(this.ColorClicked);
             }
         }
@@ -367,12 +367,12 @@ namespace EvveRel
             Color c = wordColorsPanel.BackColor;
             // The XNA colour is built from RGB only, so it is fully opaque, matching the 255 alpha
             // used for the swatches.
-            customPaletteDefinition.BackGroundColor = new Microsoft.Xna.Framework.Color((int)c.R, (int)c.G, (int)c.B);
+            customPaletteDefinition.BackGroundColor = new Microsoft.Xna.Framework.Color(c.R, c.G, c.B);
             customPaletteDefinition.ColorPool.Clear();
             for (int i = 0; i < wordColorsTable.Controls.Count; i++)
             {
                 c = wordColorsTable.Controls[i].BackColor;
-                customPaletteDefinition.ColorPool.Add(new Microsoft.Xna.Framework.Color((int)c.R, (int)c.G, (int)c.B));
+                customPaletteDefinition.ColorPool.Add(new Microsoft.Xna.Framework.Color(c.R, c.G, c.B));
             }
             customPaletteDefinition.ColorPool.TrimExcess();
             // Setting SelectedIndex to the value it already has raises no event, so the redraw is
