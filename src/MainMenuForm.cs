@@ -55,12 +55,12 @@ namespace EvveRel
         {
             FormClosed += MainMenuForm_FormClosed;
 
-            letterCaseItems = new Dictionary<LetterCase, ToolStripMenuItem>(3);
+            letterCaseItems = new Dictionary<LetterCase, ToolStripMenuItem>((int)LetterCase.NumberOfElement);
             letterCaseItems.Add(LetterCase.AsIs, spellLeaveWordsAsSpelledToolStripMenuItem);
             letterCaseItems.Add(LetterCase.LowerCase, spellMakeAllWordsLowercaseToolStripMenuItem);
             letterCaseItems.Add(LetterCase.UpperCase, spellMAKEALLWORDSUPPERCASEToolStripMenuItem);
 
-            OrientationItems = new Dictionary<Orientation, ToolStripMenuItem>(6);
+            OrientationItems = new Dictionary<Orientation, ToolStripMenuItem>((int)Orientation.NumberOfElement);
             OrientationItems.Add(Orientation.AnyWhichWay, orientationAnyWhichWayToolStripMenuItem);
             OrientationItems.Add(Orientation.HalfAndHalf, orientationHalfAndHalfToolStripMenuItem);
             OrientationItems.Add(Orientation.Horizontal, orientationHorizontalToolStripMenuItem);
@@ -68,7 +68,7 @@ namespace EvveRel
             OrientationItems.Add(Orientation.MostlyVertical, orientationMostlyVerticalToolStripMenuItem);
             OrientationItems.Add(Orientation.Vertical, orientationVerticalToolStripMenuItem);
 
-            varianceLevelItems = new Dictionary<VarianceLevel, ToolStripMenuItem>(5);
+            varianceLevelItems = new Dictionary<VarianceLevel, ToolStripMenuItem>((int)VarianceLevel.NumberOfElement);
             varianceLevelItems.Add(VarianceLevel.ALittleVariance, varianceALittleVarianceToolStripMenuItem);
             varianceLevelItems.Add(VarianceLevel.ExactPaletteColors, varianceExactPaletteColorsToolStripMenuItem);
             varianceLevelItems.Add(VarianceLevel.LotsOfVariance, varianceLotsOfVarianceToolStripMenuItem);

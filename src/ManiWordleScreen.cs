@@ -1512,9 +1512,9 @@ namespace EvveRel
 
         private void SetUnrotatedControlPoints()
         {
-            // Rotator handle, placed 80 above the top edge of the word. This matches
-            // RotatorOffset, the length of the line drawn to it.
-            this.currentlySelectedWordControlPoints[0] = new Vector2(0, -80f + CurrentlySelectedWord.HeightHalfNegRO);
+            // Rotator handle, placed RotatorOffset above the top edge of the word, at the end of
+            // the line drawn to it.
+            this.currentlySelectedWordControlPoints[0] = new Vector2(0, -RotatorOffset + CurrentlySelectedWord.HeightHalfNegRO);
 
             this.currentlySelectedWordControlPoints[1] = new Vector2(CurrentlySelectedWord.WidthHalfNegRO, CurrentlySelectedWord.HeightHalfNegRO);
 

@@ -93,8 +93,8 @@ namespace EvveRel
 
             # region generate rotation
 
-            // Picks one of the values 0 to 5 of Orientation.
-            this.Orientation_ = (Orientation)rand.Next( 6 );
+            // Picks one of the values of Orientation, NumberOfElement excluded.
+            this.Orientation_ = (Orientation)rand.Next( (int)Orientation.NumberOfElement );
 
             # endregion
 
