@@ -438,9 +438,8 @@ namespace EvveRel
 
             for (int i = 0; i < currentPalette.ColorPool.Count; i++)
             {
-                Microsoft.Xna.Framework.Color color = currentPalette.ColorPool[i];
                 colorAsUInt =
-                    (((color.B) << 16) |
+                    (((currentPalette.ColorPool[i].B) << 16) |
                     ((currentPalette.ColorPool[i].G) << 8) |
                     (currentPalette.ColorPool[i].R));
 
@@ -456,10 +455,7 @@ namespace EvveRel
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.Drawing.Color sColor = dialog.Color;
-                // Mixing sColor.R with dialog.Color.G/B/A is harmless here because both read the
-                // same dialog result.
-                Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(sColor.R, dialog.Color.G, dialog.Color.B, dialog.Color.A);
+                Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(dialog.Color.R, dialog.Color.G, dialog.Color.B, dialog.Color.A);
 
                 // Only a real change records an undo step, so cancelling or picking the same color
                 // leaves the history untouched.
@@ -521,9 +517,8 @@ namespace EvveRel
 
             for (int i = 0; i < currentPalette.ColorPool.Count; i++)
             {
-                Microsoft.Xna.Framework.Color color = currentPalette.ColorPool[i];
                 colorAsUInt =
-                    (((color.B) << 16) |
+                    (((currentPalette.ColorPool[i].B) << 16) |
                     ((currentPalette.ColorPool[i].G) << 8) |
                     (currentPalette.ColorPool[i].R));
 
@@ -539,8 +534,7 @@ namespace EvveRel
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.Drawing.Color sColor = dialog.Color;
-                Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(sColor.R, dialog.Color.G, dialog.Color.B, dialog.Color.A);
+                Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(dialog.Color.R, dialog.Color.G, dialog.Color.B, dialog.Color.A);
 
                 if (color != selectedWord.ColorRO)
                 {
@@ -1279,8 +1273,7 @@ namespace EvveRel
                 Microsoft.Xna.Framework.Color[] cWordTextPixels = new Microsoft.Xna.Framework.Color[cWordTextWidth*cWordTextHeight];
                 for (int iP = 0; iP < cWordTextPixels.Length; iP++)
                 {
-                    ref Microsoft.Xna.Framework.Color cP = ref cWordTextPixels[iP];
-                    cP = new Microsoft.Xna.Framework.Color(255,255,255,br.ReadByte());
+                    cWordTextPixels[iP] = new Microsoft.Xna.Framework.Color(255,255,255,br.ReadByte());
                 }
                 Microsoft.Xna.Framework.Graphics.Texture2D texture = new Microsoft.Xna.Framework.Graphics.Texture2D(SM.GraphicsDevice, cWordTextWidth,cWordTextHeight);
                 texture.SetData<Microsoft.Xna.Framework.Color>(cWordTextPixels);

@@ -221,8 +221,7 @@ namespace EvveRel
                             }
 
                             this.Words.Clear();
-                            string text = string.Copy(this.userSettings.Text);
-                            this.ProcessText(text);
+                            this.ProcessText(this.userSettings.Text);
                             // Sorted by count, descending, before trimming, so MaximumWords keeps
                             // the most frequent words. Words[0] is the largest and the last word
                             // the smallest, which AssignFontSizes relies on.
@@ -1491,14 +1490,14 @@ namespace EvveRel
             this.SetUnrotatedControlPoints();
 
             // Position our control points around the rotated rectangle.
-            Matrix rotationMatrix = new Matrix();
+            Matrix rotationMatrix;
             Matrix.CreateRotationZ(CurrentlySelectedWord.DisplayRotationRO, out rotationMatrix);
 
             Matrix translationMatrrix = Matrix.Identity;
             translationMatrrix.M41 = CurrentlySelectedWord.DisplayPosition.X;
             translationMatrrix.M42 = CurrentlySelectedWord.DisplayPosition.Y;
 
-            Matrix transformMatrix = new Matrix();
+            Matrix transformMatrix;
             Matrix.Multiply(ref rotationMatrix, ref translationMatrrix, out transformMatrix);
 
 
@@ -1722,7 +1721,6 @@ namespace EvveRel
             ManualResetEvent exiter = this.placerCheckerThreadExiters[ID];
 
             int step = SM.NumberOfProcessors;
-            int placerCheckerWorkingNumberCopy = ManiWordleScreen.PlacerCheckerWorkingNumber;
 
 
             while (true)
@@ -1738,7 +1736,7 @@ namespace EvveRel
                 // workingWords are not yet placed for this pass and are ignored.
                 int workingWordsCopy = this.workingWordsCurrentIndexCopy;
 
-                for (int i = 0; i < placerCheckerWorkingNumberCopy; i++)
+                for (int i = 0; i < PlacerCheckerWorkingNumber; i++)
                 {
                     Vector2 ourPosition = this.placerCheckerThreadPossibleLocations[ID + i * step];
                     bool collision = false;

@@ -93,17 +93,11 @@ namespace EvveRel
             int width = textBitmap.Width;
             int height = textBitmap.Height;
 
-            int leftInkedColumn = 0;
-            int rightInkedColumn = 0;
+            int leftInkedColumn = GetLeftInkedColumn(textBitmap, width, height);
+            int rightInkedColumn = GetRightInkedColumn(textBitmap, width, height);
 
-            int topInkedRow = 0;
-            int bottomInkedRow = 0;
-
-            leftInkedColumn = GetLeftInkedColumn(textBitmap, width, height);
-            rightInkedColumn = GetRightInkedColumn(textBitmap, width, height);
-
-            topInkedRow = GetTopInkedRow(textBitmap, width, height);
-            bottomInkedRow = GetBottomInkedRow(textBitmap, width, height);
+            int topInkedRow = GetTopInkedRow(textBitmap, width, height);
+            int bottomInkedRow = GetBottomInkedRow(textBitmap, width, height);
 
             // Setting the required rows and columns for texture extraction and shifting
             // things two pixels over to account for automatic dilation

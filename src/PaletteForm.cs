@@ -337,16 +337,13 @@ namespace EvveRel
             colorDialog.AllowFullOpen = true;
             colorDialog.AnyColor = true;
             int[] customColors = new int[wordColorsTable.Controls.Count + 1];
-            int padder;
             // The dialog's custom colours are packed as 0x00BBGGRR, with red in the low byte, so
             // the components are placed in reverse order. Slot 0 holds the background and the
             // swatches follow, giving the user the whole palette to pick from.
-            padder = wordColorsPanel.BackColor.B << 16 | wordColorsPanel.BackColor.G << 8 | wordColorsPanel.BackColor.R;
-            customColors[0] = padder;
+            customColors[0] = wordColorsPanel.BackColor.B << 16 | wordColorsPanel.BackColor.G << 8 | wordColorsPanel.BackColor.R;
             for (int i = 0; i < wordColorsTable.Controls.Count; i++)
             {
-                padder = wordColorsTable.Controls[i].BackColor.B << 16 | wordColorsTable.Controls[i].BackColor.G << 8 | wordColorsTable.Controls[i].BackColor.R;
-                customColors[i + 1] = padder;
+                customColors[i + 1] = wordColorsTable.Controls[i].BackColor.B << 16 | wordColorsTable.Controls[i].BackColor.G << 8 | wordColorsTable.Controls[i].BackColor.R;
             }
             colorDialog.CustomColors = customColors;
             colorDialog.Color = panel.BackColor;
