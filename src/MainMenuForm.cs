@@ -1173,22 +1173,22 @@ namespace EvveRel
             ms.Flush();
             // The whole stream is copied out before closing, so callers get a detached byte array
             // of exactly ms.Length bytes.
-            byte[] lb=new byte[ms.Length];
+            byte[] stateBytes=new byte[ms.Length];
             ms.Position = 0;
-            ms.Read(lb, 0, (int)ms.Length);
+            ms.Read(stateBytes, 0, (int)ms.Length);
             ms.Flush();
             ms.Close();
             bw.Close();
             GC.Collect();
-            return lb;
+            return stateBytes;
             
         }
-        private void ReadStateFromStreamAndApply(BinaryReader br, string headerMatherString)
+        private void ReadStateFromStreamAndApply(BinaryReader br, string expectedHeader)
         {
             string header = br.ReadString();
             // A header mismatch returns before any setting or word is touched, leaving the current
             // state as it was.
-            if (header!=headerMatherString)
+            if (header!=expectedHeader)
             {
                 MessageBox.Show("Invalid");
                 return;
@@ -1329,7 +1329,7 @@ namespace EvveRel
             // Current on-screen position, rotation and color are kept per word text, so restored
             // words animate from where they are now instead of jumping. Word texts must be unique,
             // because Dictionary.Add throws on a repeated key.
-            Dictionary<string, float[]> dic = new Dictionary<string, float[]>();
+            Dictionary<string, float[]> prevWordData = new Dictionary<string, float[]>();
 
             foreach (var w in ManiWordleScreen_.Words)
             {
@@ -1341,7 +1341,7 @@ namespace EvveRel
                 pr[4] = w.ColorGSingle;
                 pr[5] = w.ColorBSingle;
                 pr[6] = w.ColorASingle;
-                dic.Add(w.TextRO, pr);
+                prevWordData.Add(w.TextRO, pr);
                 // Old words are disposed here since the list is replaced below.
                 w.Dispose();
             }
@@ -1352,9 +1352,9 @@ namespace EvveRel
 
             foreach (var word in words)
             {
-                if (dic.ContainsKey(word.TextRO))
+                if (prevWordData.ContainsKey(word.TextRO))
                 {
-                    float[] dp = dic[word.TextRO];
+                    float[] dp = prevWordData[word.TextRO];
                     word.DisplayPosition.X = dp[0];
                     word.DisplayPosition.Y = dp[1];
                     word.DisplayRotationRO = dp[2];
@@ -1381,7 +1381,7 @@ namespace EvveRel
                 ManiWordleScreen_.WordsPositionAndRotationTemp2.Add(new ManiWordleScreen.WordPositionAndRotationTemp());
             }
 
-            dic.Clear();
+            prevWordData.Clear();
             GC.Collect();
         }
 

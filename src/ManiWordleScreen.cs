@@ -386,11 +386,11 @@ namespace EvveRel
 
         private void RemoveCustomWords(Dictionary<string, int> wordCount)
         {
-            List<string> commonWords = this.userSettings.CustomWordsRemoved;
+            List<string> customWords = this.userSettings.CustomWordsRemoved;
             List<string> wordsToRemove = new List<string>();
             foreach (string i in wordCount.Keys)
             {
-                foreach (string j in commonWords)
+                foreach (string j in customWords)
                 {
                     if (j.ToLower() == i.ToLower())
                     {
@@ -793,7 +793,7 @@ namespace EvveRel
                         return;
                     }
                     
-                    bool overRotator = true;
+                    bool overNoWord = true;
 
                     foreach (ManiWordleWord i in this.Words)
                     {
@@ -802,12 +802,12 @@ namespace EvveRel
                             SM.MainForm.Cursor = Cursors.Hand;
                             this.currentlySelectedWordRotatorHovered = false;
                             this.CurrentlyHoveredWord = i;
-                            overRotator = false;
+                            overNoWord = false;
                             break;
                         }
                     }
 
-                    if (overRotator)
+                    if (overNoWord)
                     {
                         SM.MainForm.Cursor = Cursors.Arrow;
                         this.currentlySelectedWordRotatorHovered = false;
@@ -1406,25 +1406,25 @@ namespace EvveRel
             int bigBitmapWidth = rightInt - leftInt;
             int bigBitmapHeight = bottomInt - topInt;
 
-            int w0 = screenShotUnitTextureTarget.Width;
-            int h0 = screenShotUnitTextureTarget.Height;
+            int tileWidth = screenShotUnitTextureTarget.Width;
+            int tileHeight = screenShotUnitTextureTarget.Height;
 
             // Rounded up to whole tiles. Example: a width of 95 with 30-pixel tiles gives 4 tiles
             // and a bitmap 120 wide.
-            int numTimesWidth = bigBitmapWidth / w0;
-            if (bigBitmapWidth % w0 != 0)
+            int numTimesWidth = bigBitmapWidth / tileWidth;
+            if (bigBitmapWidth % tileWidth != 0)
             {
                 numTimesWidth++;
             }
 
-            int numTimesHeight = bigBitmapHeight / h0;
-            if (bigBitmapHeight % h0 != 0)
+            int numTimesHeight = bigBitmapHeight / tileHeight;
+            if (bigBitmapHeight % tileHeight != 0)
             {
                 numTimesHeight++;
             }
 
-            bigBitmapWidth = w0 * numTimesWidth;
-            bigBitmapHeight = h0 * numTimesHeight;
+            bigBitmapWidth = tileWidth * numTimesWidth;
+            bigBitmapHeight = tileHeight * numTimesHeight;
             System.Drawing.Bitmap bigBitmap = new System.Drawing.Bitmap(bigBitmapWidth, bigBitmapHeight);
 
             List<Vector2> displayPositions = new List<Vector2>(this.Words.Count);
@@ -1444,24 +1444,24 @@ namespace EvveRel
                     {
                         // Shifts every word so that the tile at (columnIndex, rowIndex) falls on
                         // the target's origin.
-                        this.Words[i].DisplayPosition.X = this.Words[i].PositionRO.X - leftInt - columnIndex * w0;
-                        this.Words[i].DisplayPosition.Y = this.Words[i].PositionRO.Y - topInt - rowIndex * h0;
+                        this.Words[i].DisplayPosition.X = this.Words[i].PositionRO.X - leftInt - columnIndex * tileWidth;
+                        this.Words[i].DisplayPosition.Y = this.Words[i].PositionRO.Y - topInt - rowIndex * tileHeight;
                         this.Words[i].Draw(SB);
                     }
                     SB.End();
                     GD.SetRenderTarget(null);
 
-                    Microsoft.Xna.Framework.Color[] colors = new Microsoft.Xna.Framework.Color[w0 * h0];
+                    Microsoft.Xna.Framework.Color[] colors = new Microsoft.Xna.Framework.Color[tileWidth * tileHeight];
                     this.screenShotUnitTextureTarget.GetData<Microsoft.Xna.Framework.Color>(colors);
 
-                    for (int h = 0; h < h0; h++)
+                    for (int h = 0; h < tileHeight; h++)
                     {
-                        for (int w = 0; w < w0; w++)
+                        for (int w = 0; w < tileWidth; w++)
                         {
-                            int pixelIndex = h * w0 + w;
+                            int pixelIndex = h * tileWidth + w;
                             // Alpha is forced to 255, so the PNG is always opaque.
                             System.Drawing.Color col = System.Drawing.Color.FromArgb(255, colors[pixelIndex].R, colors[pixelIndex].G, colors[pixelIndex].B);
-                            bigBitmap.SetPixel(columnIndex * w0 + w, rowIndex * h0 + h, col);
+                            bigBitmap.SetPixel(columnIndex * tileWidth + w, rowIndex * tileHeight + h, col);
                         }
                     }
                 }
@@ -1734,13 +1734,13 @@ namespace EvveRel
                 float ourRotation = ourWord.Rotation;
                 // Only words before the one being placed are obstacles. Words further on in
                 // workingWords are not yet placed for this pass and are ignored.
-                int workingWordsCopy = this.workingWordsCurrentIndexCopy;
+                int placedWordCount = this.workingWordsCurrentIndexCopy;
 
                 for (int i = 0; i < PlacerCheckerWorkingNumber; i++)
                 {
                     Vector2 ourPosition = this.placerCheckerThreadPossibleLocations[ID + i * step];
                     bool collision = false;
-                    for (int j = 0; j < workingWordsCopy; j++)
+                    for (int j = 0; j < placedWordCount; j++)
                     {
                         if (ourWord.IntersectPixels(ref ourPosition, ourRotation, this.workingWords[j]))
                         {

@@ -22,7 +22,7 @@ namespace EvveRel
         private TableLayoutPanel wordColorsTable;
         private Panel wordColorsPanel;
         private PaletteDefinition customPaletteDefinition;
-        private int lastAppliedColor;
+        private int lastAppliedPaletteIndex;
         
         protected override void Dispose(bool disposing)
         {
@@ -194,7 +194,7 @@ namespace EvveRel
             }
             // The applied index is recorded after the selection is made. Apply uses it to tell
             // "Re-color" apart from a palette change.
-            lastAppliedColor = paletteList.SelectedIndex;
+            lastAppliedPaletteIndex = paletteList.SelectedIndex;
         }
 
         public void handleSelectedPaletteChange(object sender, EventArgs e)
@@ -390,7 +390,7 @@ namespace EvveRel
             if (paletteList.SelectedIndex == 0)
             {
                 // user selected the custom palette.
-                if (lastAppliedColor == paletteList.SelectedIndex)
+                if (lastAppliedPaletteIndex == paletteList.SelectedIndex)
                 {
                     // The undo step is saved before the settings change, so it records the state
                     // before this Apply.
@@ -408,7 +408,7 @@ namespace EvveRel
             else
             {
                 // user selected a pre-loaded palette
-                if (lastAppliedColor == paletteList.SelectedIndex)
+                if (lastAppliedPaletteIndex == paletteList.SelectedIndex)
                 {
                     MainMenuForm.MMF.SaveCurrentState("Re-color");
                 }
@@ -418,7 +418,7 @@ namespace EvveRel
                 }
                 _currentUserSettings.SelectedPalette = _currentUserSettings.Palettes[(string)paletteList.SelectedItem];
             }
-            lastAppliedColor = paletteList.SelectedIndex;
+            lastAppliedPaletteIndex = paletteList.SelectedIndex;
             // Recolouring happens only after SelectedPalette is set, so the cloud takes the newly
             // applied colours.
             MainMenuForm.MMF.ManiWordleScreen_.AssignColorsForAll();
