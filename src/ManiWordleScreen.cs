@@ -1294,7 +1294,6 @@ namespace EvveRel
             // flags.
             this.rotationDetected = false;
             this.moveDetected = false;
-            this.rotationDetected = false;
         }
 
         #endregion //Update And Input Handling

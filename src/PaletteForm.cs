@@ -7,7 +7,6 @@ namespace EvveRel
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using EvveRel;
 
     public class PaletteForm : Form
     {

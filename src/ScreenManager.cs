@@ -284,7 +284,7 @@ namespace EvveRel
             //because they use a singleton input class
             Input_.Update();
 
-            //ACTION QUEUE MILESTONE
+            //ACTION QUEUE
             while (actionQueueRO.Count != 0)
             {
                 // The lock is taken once per action, so EnqueueAction from another thread can slip
