@@ -574,12 +574,12 @@ namespace EvveRel
                 }
             }
 
-            //Calculate start and end rotated x-deltas
-            float startRotatedXDelta = (secondWord.CosineStandardCoordRotationRO * xDelta) - (secondWord.SineStandardCoordRotationRO * yDelta);
-            float startXTrialDelta = startRotatedXDelta - secondWord.WidthHalfRO;
-            float endRotatedXDelta = (secondWord.SineStandardCoordRotationRO * xDelta) + (secondWord.CosineStandardCoordRotationRO * yDelta);
-            float startYBoundDelta = endRotatedXDelta - secondWord.HeightHalfRO;
-            float endXTrialDelta = startRotatedXDelta + secondWord.WidthHalfRO;
+            //Calculate the rotated x- and y-deltas
+            float rotatedXDelta = (secondWord.CosineStandardCoordRotationRO * xDelta) - (secondWord.SineStandardCoordRotationRO * yDelta);
+            float startXTrialDelta = rotatedXDelta - secondWord.WidthHalfRO;
+            float rotatedYDelta = (secondWord.SineStandardCoordRotationRO * xDelta) + (secondWord.CosineStandardCoordRotationRO * yDelta);
+            float startYBoundDelta = rotatedYDelta - secondWord.HeightHalfRO;
+            float endXTrialDelta = rotatedXDelta + secondWord.WidthHalfRO;
 
 
             //Before intersection test 1 for a 2d intersection
@@ -664,7 +664,7 @@ namespace EvveRel
             //2nd Intersection test
             //This test returns true if the second test of the intersection was successful and there is an intersection
             //between the words. Otherwise, this test returns false
-            return (startYTrialDelta < endRotatedXDelta + secondWord.HeightHalfRO) && (startYBoundDelta < endYTrialDelta);
+            return (startYTrialDelta < rotatedYDelta + secondWord.HeightHalfRO) && (startYBoundDelta < endYTrialDelta);
         }
         #endregion
 
