@@ -405,10 +405,10 @@ namespace EvveRel
             SaveCurrentState("Common word language set to " + CommonWordLanguageToolStripComboBox.SelectedItem);
 
             UserSettings.RequestUserSettingsObject().SelectedLanguage = (string)CommonWordLanguageToolStripComboBox.SelectedItem;
-            // Only a user change, made while the combo has focus or is the selected item of the
-            // open menu, rebuilds and clears the custom removed words; programmatic selections
-            // just store the language.
-            if (CommonWordLanguageToolStripComboBox.Focused || CommonWordLanguageToolStripComboBox.Selected)
+            // Only a user change, made while the combo has focus or from the open Languages menu,
+            // rebuilds and clears the custom removed words; programmatic selections just store
+            // the language.
+            if (CommonWordLanguageToolStripComboBox.Focused || CommonWordLanguageToolStripComboBox.Selected || languageToolStripMenuItem.DropDown.Visible)
             {
                 TriggerRebuildRequestEventResetingCustomRemovedWords();
             }

@@ -74,19 +74,31 @@ namespace EvveRel.Tests
             // The language is picked as a user picks it: open the menu, click the box, click the item.
             var languages = (ToolStripMenuItem)ProgramFixture.Field(program.Form, "languageToolStripMenuItem");
             ComboBox box = program.Form.CommonWordLanguageToolStripComboBox.ComboBox;
-            Point menu = program.OnUi(() => languages.Owner.PointToScreen(new Point(languages.Bounds.X + languages.Bounds.Width / 2, languages.Bounds.Y + languages.Bounds.Height / 2)));
-            ProgramFixture.Xdo($"mousemove {menu.X} {menu.Y} click 1");
-            ProgramFixture.WaitUntil(() => program.OnUi(() => languages.DropDown.Visible));
-            Point boxCentre = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height / 2)));
-            ProgramFixture.Xdo($"mousemove {boxCentre.X} {boxCentre.Y} click 1");
-            ProgramFixture.WaitUntil(() => program.OnUi(() => box.DroppedDown));
-            Point spanish = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height + box.ItemHeight * 3 / 2)));
-            ProgramFixture.Xdo($"mousemove {spanish.X} {spanish.Y} click 1");
-            program.Settle();
-            program.OnUi(() => languages.DropDown.Close());
+            void Pick(int row)
+            {
+                Point menu = program.OnUi(() => languages.Owner.PointToScreen(new Point(languages.Bounds.X + languages.Bounds.Width / 2, languages.Bounds.Y + languages.Bounds.Height / 2)));
+                ProgramFixture.Xdo($"mousemove {menu.X} {menu.Y} click 1");
+                ProgramFixture.WaitUntil(() => program.OnUi(() => languages.DropDown.Visible));
+                Point boxCentre = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height / 2)));
+                ProgramFixture.Xdo($"mousemove {boxCentre.X} {boxCentre.Y} click 1");
+                ProgramFixture.WaitUntil(() => program.OnUi(() => box.DroppedDown));
+                Point item = program.OnUi(() => box.PointToScreen(new Point(box.Width / 2, box.Height + box.ItemHeight * (2 * row + 1) / 2)));
+                ProgramFixture.Xdo($"mousemove {item.X} {item.Y} click 1");
+                program.Settle();
+            }
 
+            Pick(1);
             Assert.Equal("Spanish", program.Settings.SelectedLanguage);
             Assert.Equal(new[] { "and", "of", "river", "sol", "sun", "the" }, program.WordTexts());
+
+            // A click on the cloud's background closes the menu, and the next pick rebuilds too.
+            Point corner = program.OnScreen(5, 5);
+            ProgramFixture.Xdo($"mousemove {corner.X} {corner.Y} click 1");
+            program.Settle();
+            Pick(0);
+            program.OnUi(() => languages.DropDown.Close());
+            Assert.Equal("English", program.Settings.SelectedLanguage);
+            Assert.Equal(new[] { "el", "river", "sol", "sun" }, program.WordTexts());
         }
     }
 }
