@@ -464,10 +464,12 @@ namespace EvveRel
                     //undoable
                     SaveCurrentState("Change background color");
 
-                    // The edited background goes into CustomPalette with the current pool colors,
-                    // then becomes the selected palette too, so later recolors keep the new
-                    // background.
+                    // The edited background goes into a copy of CustomPalette with the current pool
+                    // colors, then becomes the selected palette too, so later recolors keep the new
+                    // background. A copy, because after a custom Apply the selected palette is the
+                    // CustomPalette object itself, and clearing its pool would empty both.
                     var palette = UserSettings.RequestUserSettingsObject().CustomPalette;
+                    palette = new PaletteDefinition(palette.Name, palette.BackGroundColor, palette.ColorPool);
                     palette.BackGroundColor = color;
                     palette.ColorPool.Clear();
 
@@ -538,7 +540,9 @@ namespace EvveRel
 
                 if (color != selectedWord.ColorRO)
                 {
+                    // A copy, as in the background handler: the selected palette may be this object.
                     var palette = UserSettings.RequestUserSettingsObject().CustomPalette;
+                    palette = new PaletteDefinition(palette.Name, palette.BackGroundColor, palette.ColorPool);
                     palette.BackGroundColor = currentPalette.BackGroundColor;
                     palette.ColorPool.Clear();
 

@@ -128,6 +128,17 @@ namespace EvveRel.Tests
         [Fact]
         public void RightClickOnTheBackgroundChangesTheBackgroundColour()
         {
+            // The custom palette is applied first, which makes it the selected palette.
+            program.Click("choosePaletteToolStripMenuItem");
+            PaletteForm dialog = ProgramFixture.Dialog<PaletteForm>();
+            program.OnUi(() =>
+            {
+                ((ComboBox)ProgramFixture.Field(dialog, "paletteList")).SelectedItem = "Custom";
+                ((Button)ProgramFixture.Field(dialog, "ApplyButton")).PerformClick();
+            });
+            ProgramFixture.Close(dialog);
+            var pool = program.Settings.CustomPalette.ColorPool.ToArray();
+
             RightClick(program.OnScreen(5, 5), "backgroundContextMenuStrip", "chengeBackgroundColorToolStripMenuItem");
             var chosen = ProgramFixture.AnswerColorDialog("17");
             program.Settle();
@@ -136,6 +147,10 @@ namespace EvveRel.Tests
             Assert.Equal(chosen, program.Settings.SelectedPalette.BackGroundColor);
             Assert.Equal(chosen, program.Settings.CustomPalette.BackGroundColor);
             Assert.Equal("Undo : Change background color", program.Text("undoToolStripMenuItem"));
+
+            program.ClickAndSettle("reColorButton");
+            Assert.Equal(pool, program.Settings.SelectedPalette.ColorPool);
+            Assert.All(program.Screen.Words, w => Assert.True(program.FromPalette(w.ColorRO)));
         }
 
         Point River() => program.OnScreen(program.Word("river"));
